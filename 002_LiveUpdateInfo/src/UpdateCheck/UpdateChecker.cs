@@ -1,0 +1,272 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using LiteralLookup;
+using DraraTix.Base;
+
+namespace UpdateCheck
+{
+    /// <summary>
+    /// Runs the whole check from the constructor. The query methods then only return flags that
+    /// were set there, and all of them default to false when a step fails.
+    /// </summary>
+    internal class UpdateChecker : IDisposable
+    {
+        #region Private Member Declarations
+
+        private LiveUpdateScript _liveUpdateScript = null;
+        private String _newWorkScriptSource = null;
+        private String _newWorkScriptLocation;
+        private Boolean _isProductSupported;
+        private Boolean _isValid;
+        private Boolean _isConnectionOk;
+        private Boolean _disposed;
+
+        #endregion // Private Member Declarations
+
+        #region Public Constructors
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public UpdateChecker(Tools.ResultCode result)
+        {
+            Tools.WriteLogRecordToFile(Tools.LuDebugFilename, StringTable.be(6446));
+            Tools.WriteLogRecordToFile(Tools.LuDebugFilename, Tools.GetCommandLineParameters() + StringTable.be(6462));
+
+            // The downloaded script keeps its own file name but is placed in the live update files
+            // directory. For example, a work script named script.xml ends up as that directory
+            // plus script.xml.
+            _newWorkScriptLocation = Tools.GetLiveUpdateFilesDirectory() + Path.GetFileName(Tools.ParamWorkScript);
+            _newWorkScriptSource = Tools.ParamWorkScript;
+
+            // Any earlier log script is copied to a second name, overwriting an older copy, and
+            // then deleted, so this run starts without a log script.
+            if (File.Exists(Tools.ParamLogScript))
+            {
+                File.Copy(Tools.ParamLogScript, Tools.ParamLogScript + StringTable.be(6474), true);
+                File.Delete(Tools.ParamLogScript);
+            }
+
+            // This uses _newWorkScriptSource, so it has to run after that field is assigned above.
+            CheckConnection();            
+
+            String message;
+            if (_isConnectionOk)
+            {
+                message = StringTable.be(6486);
+                Tools.WriteLogRecordToFile(Tools.LuDebugFilename, message);
+
+                Tools.ResultCode rc = Tools.CreateDirectoryIfMissing(_newWorkScriptLocation);
+                
+                // A directory that already exists is treated the same as a successful create.
+                if ((rc == Tools.ResultCode.Success) || (rc == Tools.ResultCode.DirectoryAlreadyExists))
+                {
+                    // Download the script to the folder where the script will reside
+                    Tools.ResultCode downloadResult = Tools.DownloadFile(_newWorkScriptSource, _newWorkScriptLocation);
+
+                    if (downloadResult == Tools.ResultCode.Success)
+                    {
+                        // Any LiveUpdateScript built here keeps the caller's result value.
+                        // CompareFiles runs only when this object is non-null.
+                        _liveUpdateScript = new LiveUpdateScript(_newWorkScriptLocation, Tools.ParamLogScript, result)
+                        {
+                            AppFolder = Tools.ParamClientFolder,
+                            AppName = Tools.ParamClientName,
+                            LiveUpdateLogScript = Tools.ParamLogScript
+                        };
+                        
+                        // If theres an error in the file specified then return with error
+                        if (_liveUpdateScript.FileOperationMessage != string.Empty)
+                            return;
+
+                        // _isValid compares the script's reported status against a fixed string,
+                        // and IsUpdateRequired returns it. It is separate from the script's own
+                        // IsValid flag.
+                        _isValid = (_liveUpdateScript.LiveUpdateStatus == StringTable.be(6542));
+
+                        if (_isValid)
+                        {
+                            message = StringTable.be(6564);
+                            Tools.WriteLogRecordToFile(Tools.LuDebugFilename, message);
+                        }
+
+                        _liveUpdateScript.ValidateScript();
+
+                        // Check this products scripted version against the current version
+                        _isProductSupported = _liveUpdateScript.IsValid;
+                    }
+                    else
+                    {
+                        message = StringTable.be(6640);
+                        Tools.WriteLogRecordToFile(Tools.LuDebugFilename, message);
+                        _isProductSupported = false;
+                        return;
+                    }
+                }
+                else
+                {
+                    // The log names the target directory when there is one, and falls back to a
+                    // generic message when the path has no directory part.
+                    String rcStr = Path.GetDirectoryName(_newWorkScriptLocation);
+                    if (String.IsNullOrWhiteSpace(rcStr))
+                        rcStr = StringTable.be(6778);
+                    else
+                        rcStr = String.Format(StringTable.be(6706), rcStr);
+
+
+                    message = rcStr;
+                    Tools.WriteLogRecordToFile(Tools.LuDebugFilename, message);
+                    _isProductSupported = false;
+                    return;
+                }
+            }
+            else
+            {
+                _isProductSupported = false;
+                message = StringTable.be(6906);
+                Tools.WriteLogRecordToFile(Tools.LuDebugFilename, message);
+            }
+        }
+
+        #endregion // Public Constructors
+
+        #region Public Properties
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsConnectionOk()
+        {
+            return _isConnectionOk;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetConnectionOk(bool value)
+        {
+            _isConnectionOk = value;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Boolean IsScriptValid()
+        {
+            return _isProductSupported;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Boolean IsUpdateRequired()
+        {
+            return _isValid;
+        }
+
+        #endregion // Public Properties
+
+        #region Public Methods
+
+        /// <summary>
+        /// This runs during construction only; SetConnectionOk lets the result be overridden after
+        /// that.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CheckConnection()
+        {
+            SetConnectionOk(Tools.IsLiveUpdateConnectionOk(_newWorkScriptSource));
+        }
+
+        /// <summary>
+        /// Marks every script entry with a status. 100 means an update is needed, 0 means the file
+        /// is current, and 2 means the entry is invalid. The updated script is then written to the
+        /// log script path.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CompareFiles()
+        {
+            if (_liveUpdateScript == null)
+                return;
+
+            try
+            {
+                if (_liveUpdateScript.IsValid)
+                {
+                    // foreach object in the list
+                    foreach (LiveUpdateObject liveUpdateObject in _liveUpdateScript.FileList)
+                    {
+                        // Make sure that the files in the xml file are valid
+                        // if the script validate then the files are valid also
+                        if (liveUpdateObject.IsValid)
+                        {
+                            // the target folder is encoded
+                            liveUpdateObject.TargetFolder = Tools.ConvertCodeToPath(liveUpdateObject.TargetFolder);
+
+                            // Check the file against the client
+                            if (Tools.IsUpdateNeeded(liveUpdateObject))
+                            {
+                                liveUpdateObject.StatusCode = 100;
+                                liveUpdateObject.StatusMessage = StringTable.be(7046);
+                                _liveUpdateScript.FilesToUpdate++;
+                            }
+                            else
+                            {
+                                liveUpdateObject.StatusCode = 0;
+                                liveUpdateObject.StatusMessage = StringTable.be(7096);
+                            }
+
+                            // The succeeded count covers both current files and files that need an
+                            // update; only invalid entries count as failed.
+                            _liveUpdateScript.FilesSucceeded++;
+                        }
+                        else
+                        {
+                            liveUpdateObject.StatusCode = 2;
+                            liveUpdateObject.StatusMessage = StringTable.be(7136);
+                            _liveUpdateScript.FilesFailed++;
+                        }
+                    }
+
+                    _liveUpdateScript.LiveUpdateStatus = StringTable.be(7170);
+                    _liveUpdateScript.ComparisonTime = DateTime.Now;
+                }
+                else
+                {
+                    _liveUpdateScript.LiveUpdateStatus = StringTable.be(7182);
+                }
+
+                _liveUpdateScript.UpdateScriptData(Tools.ParamLogScript);
+            }
+            catch (Exception exc)
+            {
+                // Any error while comparing is recorded in the status together with its message,
+                // and the log script is still written. An exception thrown while writing it here
+                // is not caught.
+                _liveUpdateScript.LiveUpdateStatus = StringTable.be(7230) + exc.Message;
+                _liveUpdateScript.ComparisonTime = DateTime.Now;
+                _liveUpdateScript.UpdateScriptData(Tools.ParamLogScript);
+            }
+        }
+
+        #endregion Public Methods
+        
+        #region IDisposable Members
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Dispose(Boolean disposing)
+        {
+            // Repeated calls are harmless. The flag is set whether or not disposing is true.
+            if (!_disposed)
+            {
+                if (disposing)
+                {
+                    // dispose managed resources
+                    _liveUpdateScript = null;
+                    _newWorkScriptSource = null;
+                    _newWorkScriptLocation = null;
+                    _isProductSupported = false;
+                }
+            }
+            _disposed = true;
+        }
+        #endregion // IDisposable Members
+    }
+}
