@@ -64,6 +64,7 @@ namespace DraraTix.Base
             FileNotFound = 6,
             ConnectionError = 7,
             DownloadError = 8,
+            Hotfix = 9,
             CheckException = 98,
             UnknownError = 99
         }
@@ -75,6 +76,9 @@ namespace DraraTix.Base
             Yes = 1,
             WrongLanSettings = 2,
             Timeout = 3,
+            Basic = 4,
+            Digest = 5,
+            NTLM = 6,
             UnsupportedError = 10
         }
 
@@ -84,6 +88,7 @@ namespace DraraTix.Base
             None = 0,
             Success = 1,
             ArgumentException = 2,
+            Known = 3, // Script file known to exist
             FileNotFound = 5, // Source file not found
             InputOutputException = 6,
             WebException = 8,

@@ -84,7 +84,7 @@ namespace Launcher
                     {
                         // The installer's result enum is passed straight through as the process
                         // exit code, so the caller sees its numeric values.
-                        Environment.ExitCode = (Int32) frmInstallation.LiveUpdateInstall();
+                        Environment.ExitCode = (Int32) frmInstallation.GetExitCode();
                     }
                 }
                 else

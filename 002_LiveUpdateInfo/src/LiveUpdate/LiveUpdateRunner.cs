@@ -67,24 +67,24 @@ namespace LiveUpdate
                         else if (RunLiveUpdateScript.FilesToUpdate > 0)
                         {
                             Tools.WriteLogRecordToFile(Tools.LuDebugFilename, LiteralLookup.StringTable.be(130));
-                            SetExitCode(ExitCodes.WithContentUpdate);
+                            SetExitCode(ExitCodes.UpdatesAvailable);
                         }
                         else
                         {
                             Tools.WriteLogRecordToFile(Tools.LuDebugFilename, LiteralLookup.StringTable.be(176));
-                            SetExitCode(ExitCodes.WithoutContentUpdate);
+                            SetExitCode(ExitCodes.NoUpdates);
                         }
                     }
                     else
                     {
                         Tools.WriteLogRecordToFile(Tools.LuDebugFilename, LiteralLookup.StringTable.be(228));
-                        SetExitCode(ExitCodes.ScriptIsInvalid);
+                        SetExitCode(ExitCodes.ScriptNotValid);
                     }
                 }
                 else
                 {
                     Tools.WriteLogRecordToFile(Tools.LuDebugFilename, LiteralLookup.StringTable.be(278));
-                    SetExitCode(ExitCodes.NoScriptFile);
+                    SetExitCode(ExitCodes.ScriptNotFound);
                 }
             }
             catch (Exception oExc)
@@ -95,7 +95,7 @@ namespace LiveUpdate
                 // on one log record.
                 sMsg = sMsg + oExc.Message.Replace(Environment.NewLine, LiteralLookup.StringTable.be(458)) + LiteralLookup.StringTable.be(470) + oExc.StackTrace.Replace(Environment.NewLine, LiteralLookup.StringTable.be(482)) + LiteralLookup.StringTable.be(494);
                 Tools.WriteLogRecordToFile(Tools.LuDebugFilename, sMsg);
-                SetExitCode(ExitCodes.SystemException);
+                SetExitCode(ExitCodes.CheckException);
             }
         }
 

@@ -142,7 +142,7 @@ namespace LiveUpdateInfo
                     case Tools.ProxyAuthenticationRequired.NTLM:
                         authenticationText = "PROXY-NTLM-AUTHENTICATION-REQUIRED";
                         break;
-                    case Tools.ProxyAuthenticationRequired.Error:
+                    case Tools.ProxyAuthenticationRequired.UnsupportedError:
                         authenticationText = "PROXY-AUTHENTICATION-MODE-ERROR";
                         break;
                     default:

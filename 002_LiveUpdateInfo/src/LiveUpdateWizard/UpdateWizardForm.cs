@@ -167,7 +167,7 @@ namespace LiveUpdateWizard
             }
 
             // Laden des Scriptes und Prüfen, ob es fehlerhaft ist bzw. nicht validiert werden kann
-            luScript = new DraraTix.Base.LiveUpdateScript(DraraTix.Base.Tools.ParamWorkScript, DraraTix.Base.Tools.ParamLogScript, DraraTix.Base.Tools.ResultCode.NotFound);
+            luScript = new DraraTix.Base.LiveUpdateScript(DraraTix.Base.Tools.ParamWorkScript, DraraTix.Base.Tools.ParamLogScript, DraraTix.Base.Tools.ResultCode.FileNotFound);
             if (!String.Equals(luScript.FileOperationMessage, String.Empty))
             {
                 showWarningFileOperation();
@@ -405,7 +405,7 @@ namespace LiveUpdateWizard
                             // The wizard closes on its own only for an update that the service has
                             // finished, is not a restore, and where every file succeeded. Other
                             // states keep it open and the polling goes on.
-                            if ((serviceAction == DraraTix.Base.Tools.ServiceAction.Update) && (!restoreServicePerformed) && updateActionPerformed && updateSucceeded) {
+                            if ((serviceAction == DraraTix.Base.Tools.ServiceAction.Copy) && (!restoreServicePerformed) && updateActionPerformed && updateSucceeded) {
                                 // The checkbox doubles as the restart option, so the application
                                 // is restarted only when the user chose to close it.
                                 if (checkBoxCloseApp.Checked) {
@@ -518,8 +518,8 @@ namespace LiveUpdateWizard
 
                 // Installation über den Dienst anstoßen
                 LogPreparation(localServiceScript, luScript.LiveUpdateLogScript);
-                serviceAction = DraraTix.Base.Tools.ServiceAction.Update;
-                WriteServiceScript(luScript, DraraTix.Base.Tools.ServiceAction.Update, DraraTix.Base.Tools.ResultCode.None);
+                serviceAction = DraraTix.Base.Tools.ServiceAction.Copy;
+                WriteServiceScript(luScript, DraraTix.Base.Tools.ServiceAction.Copy, DraraTix.Base.Tools.ResultCode.None);
                 updateActionPerformed = false;
                 serviceStop = false;
                 // Setting restoreServicePerformed to true blocks the auto-close check until the
@@ -750,7 +750,7 @@ namespace LiveUpdateWizard
             // Zieldatei muss im Arbeitsverzeichnis liegen
             if (!IsPathInsideFolder(tempFolder, localFile))
             {
-                return DraraTix.Base.Tools.ResultCode.Failure;
+                return DraraTix.Base.Tools.ResultCode.UnsupportedError;
             }
 
             DraraTix.Base.Tools.CreateDirectoryIfMissing(localFile);
@@ -810,7 +810,7 @@ namespace LiveUpdateWizard
                         }
                         else
                         {
-                            return DraraTix.Base.Tools.ResultCode.Failure;
+                            return DraraTix.Base.Tools.ResultCode.UnsupportedError;
                         }
                     }
                 }
@@ -823,7 +823,7 @@ namespace LiveUpdateWizard
                 // A message box is shown for every failed file, and each one interrupts the
                 // download loop until it is confirmed.
                 XtraMessageBox.Show(feldNachricht, feldFehlermeldung, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return DraraTix.Base.Tools.ResultCode.Failure;
+                return DraraTix.Base.Tools.ResultCode.UnsupportedError;
             }
         }
 
@@ -1118,7 +1118,7 @@ namespace LiveUpdateWizard
                 string serviceFilename = Path.GetFileName(serviceEntry.TargetFile);
                 foreach (DraraTix.Base.LiveUpdateObject luEntry in luScript.FileList)
                 {
-                    if (luEntry.ServerFilename == serviceFilename)
+                    if (Path.GetFileName(luEntry.ServerFilename) == serviceFilename)
                     {
                         DraraTix.Base.LiveUpdateObject luObject = new DraraTix.Base.LiveUpdateObject()
                         {

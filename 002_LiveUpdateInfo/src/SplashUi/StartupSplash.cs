@@ -24,6 +24,12 @@ namespace SplashUi
             JALTARIA_CS = 4,
             SST = 5,
             Solmelix = 6,
+            PaintSkinOffice2013 = 8,
+            PaintSkinOffice2016 = 9,
+            PaintSkinOffice2019 = 10,
+            PaintSkinMicrosoft365 = 11,
+            PaintSkinWin81 = 12,
+            SetProgressDescription = 13,
             NONE = 0
         }
 
@@ -77,6 +83,16 @@ namespace SplashUi
                     break;
                 case SplashCommand.Solmelix:
                     pictureLogo.Image = Resources.SplashScreen_SOLMELIX;
+                    break;
+                case SplashCommand.SetProgressDescription:
+                    lblApplicationLoadingMessage.Text = (string) arg;
+                    break;
+                case SplashCommand.PaintSkinOffice2013:
+                case SplashCommand.PaintSkinOffice2016:
+                case SplashCommand.PaintSkinOffice2019:
+                case SplashCommand.PaintSkinMicrosoft365:
+                case SplashCommand.PaintSkinWin81:
+                    LookAndFeel.SetSkinStyle(mCmd.ToString());
                     break;
                 // NONE leaves the current logo as it is.
                 case SplashCommand.NONE:

@@ -58,7 +58,7 @@ namespace UpdateCheck
                 Tools.ResultCode rc = Tools.CreateDirectoryIfMissing(_newWorkScriptLocation);
                 
                 // A directory that already exists is treated the same as a successful create.
-                if ((rc == Tools.ResultCode.Success) || (rc == Tools.ResultCode.DirectoryAlreadyExists))
+                if ((rc == Tools.ResultCode.Success) || (rc == Tools.ResultCode.DirectoryExists))
                 {
                     // Download the script to the folder where the script will reside
                     Tools.ResultCode downloadResult = Tools.DownloadFile(_newWorkScriptSource, _newWorkScriptLocation);
