@@ -21,7 +21,22 @@ namespace DevExpress.XtraEditors
 
     public class XtraForm : Form
     {
+        private bool closed;
+
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            closed = true;
+            base.OnFormClosed(e);
+        }
+
+        /// <summary>As on Windows, a form closed while it loads is not shown (Mono raises Shown anyway).</summary>
+        protected override void OnShown(EventArgs e)
+        {
+            if (!closed && !IsDisposed)
+                base.OnShown(e);
+        }
     }
 
     public static class XtraMessageBox
