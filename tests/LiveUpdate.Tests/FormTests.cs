@@ -51,6 +51,7 @@ namespace LiveUpdate.Tests
             Directory.CreateDirectory(folder + "server");
             File.WriteAllText(folder + "server/a.dll", "new library");
             File.WriteAllText(folder + "server/b.dll", "current library");
+            string serviceFolder = Tools.LuServiceScriptFolder;
             string pidBackup = File.Exists(ServiceController.PidFile) ? File.ReadAllText(ServiceController.PidFile) : null;
             File.WriteAllText(ServiceController.PidFile, Process.GetCurrentProcess().Id.ToString());
             try
@@ -98,7 +99,7 @@ namespace LiveUpdate.Tests
                     Assert.True(form.IsDisposed);
                 }
 
-                var service = new ServiceScript(Tools.LuServiceScriptFolder + StringTable.be(1306));
+                var service = new ServiceScript(serviceFolder + StringTable.be(1306));
                 Assert.Equal("Open", service.WorkStatus);
                 ServiceObject copy = service.FileList.Single();
                 Assert.Equal("Copy", copy.Action);
