@@ -10,13 +10,11 @@ namespace DevExpress.XtraTab
 {
     public class TabPageChangedEventArgs : EventArgs
     {
-        public TabPageChangedEventArgs(XtraTabPage prevPage, XtraTabPage page)
+        public TabPageChangedEventArgs(XtraTabPage page)
         {
-            PrevPage = prevPage;
             Page = page;
         }
 
-        public XtraTabPage PrevPage { get; }
         public XtraTabPage Page { get; }
     }
 
@@ -96,9 +94,8 @@ namespace DevExpress.XtraTab
             base.OnSelectedIndexChanged(e);
             var page = SelectedTab as XtraTabPage;
             if (showingPages || page == null || page == selectedPage) return;
-            XtraTabPage prevPage = selectedPage;
             selectedPage = page;
-            SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(prevPage, page));
+            SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(page));
         }
 
         public void BeginInit()
