@@ -93,7 +93,7 @@ namespace LiveUpdate.Tests
             Assert.Equal("Copy", copy.Action);
             Assert.Equal(folder + "temp/a.dll", copy.SourceFile);
             Assert.Equal(folder + "client\\a.dll", copy.TargetFile);
-            Assert.Equal(Support.Md5(folder + "a.dll"), copy.Checksum);
+            Assert.Equal(Tools.CalculateChecksumFromFile(folder + "a.dll"), copy.Checksum);
             Assert.Equal(9, copy.FileSize);
 
             Tools.WriteServiceScript(script, Tools.ServiceAction.Download, Tools.ResultCode.NeedToBeUpdated);
@@ -124,7 +124,7 @@ namespace LiveUpdate.Tests
             Assert.True(Tools.IsUpdateNeeded(date));
 
             LiveUpdateObject checksum = Item("checksum");
-            checksum.Checksum = Support.Md5(folder + "f.txt");
+            checksum.Checksum = Tools.CalculateChecksumFromFile(folder + "f.txt");
             Assert.False(Tools.IsUpdateNeeded(checksum));
             checksum.Checksum = "00";
             Assert.True(Tools.IsUpdateNeeded(checksum));

@@ -105,7 +105,7 @@ namespace LiveUpdate.Tests
                 Assert.Equal("Copy", copy.Action);
                 Assert.EndsWith("/a.dll", copy.SourceFile);
                 Assert.Equal(folder + "client\\a.dll", copy.TargetFile);
-                Assert.Equal(Support.Md5(folder + "server/a.dll"), copy.Checksum);
+                Assert.Equal(Tools.CalculateChecksumFromFile(folder + "server/a.dll"), copy.Checksum);
             }
             finally
             {

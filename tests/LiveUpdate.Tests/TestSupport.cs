@@ -71,11 +71,6 @@ namespace LiveUpdate.Tests
             return folder;
         }
 
-        public static string Md5(string path)
-        {
-            return Tools.CalculateChecksumFromFile(path);
-        }
-
         public static LiveUpdateObject Entry(string serverName, string targetFolder, string criteria, string source = null)
         {
             var entry = new LiveUpdateObject();
@@ -88,7 +83,7 @@ namespace LiveUpdate.Tests
             {
                 entry.Size = new FileInfo(source).Length;
                 entry.ServerFileSize = entry.Size;
-                entry.Checksum = Md5(source);
+                entry.Checksum = Tools.CalculateChecksumFromFile(source);
                 entry.ServerFileChecksum = entry.Checksum;
             }
             return entry;
