@@ -542,7 +542,6 @@ namespace DraraTix.Base
                 LogScript = luScript.ServiceLogScript,
                 CreationTime = DateTime.Now,
                 CompletionTime = DateTime.Now,
-                FilesCount = luScript.FileList.Count,
                 FilesSucceeded = 0,
                 FilesFailed = 0,
                 WorkStatus = "Open"
@@ -576,6 +575,7 @@ namespace DraraTix.Base
                 };
                 serviceScript.FileList.Add(serviceObject);
             }
+            serviceScript.FilesCount = serviceScript.FileList.Count;
             serviceScript.UpdateScriptData(luScript.ServiceWorkScript);
         }
 
@@ -697,9 +697,7 @@ namespace DraraTix.Base
         {
             var oriUri = new Uri(url);
             string proxyUri = WebRequest.DefaultWebProxy.GetProxy(oriUri).ToString();
-            if (!url.EndsWith("/"))
-                url += "/";
-            return (proxyUri != url);
+            return (proxyUri != oriUri.ToString());
         }
 
         // Method: IsProxyAuthenticationRequired
@@ -773,6 +771,7 @@ namespace DraraTix.Base
             {
                 var bakFile = LuDebugFilename.Replace(".log", ".bak");
                 File.Copy(LuDebugFilename, bakFile, true);
+                File.Delete(LuDebugFilename);
             }
             var msg = DateTime.Now + $" [{ParamRunMode}] " + message + Environment.NewLine;
             File.AppendAllText(LuDebugFilename, msg);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using DraraTix.Base;
 using Xunit;
 
@@ -88,7 +89,7 @@ namespace LiveUpdate.Tests
             Assert.True(service.IsValid);
             Assert.Equal("Open", service.WorkStatus);
             Assert.Equal(folder + "service/log.xml", service.LogScript);
-            Assert.Equal(3, service.FilesCount);
+            Assert.Equal(1, service.FilesCount);
             ServiceObject copy = service.FileList.Single();
             Assert.Equal("Copy", copy.Action);
             Assert.Equal(folder + "temp/a.dll", copy.SourceFile);
@@ -101,6 +102,23 @@ namespace LiveUpdate.Tests
             Assert.Equal("Download", download.Action);
             Assert.Equal("http://127.0.0.1/files/a.dll", download.SourceFile);
             Assert.Equal(folder + "temp/a.dll", download.TargetFile);
+        }
+
+        [Fact]
+        public void ProxyIsInUseOnlyWhereTheProxyDiffersFromTheAddress()
+        {
+            IWebProxy systemProxy = WebRequest.DefaultWebProxy;
+            try
+            {
+                WebRequest.DefaultWebProxy = new WebProxy();
+                Assert.False(Tools.IsProxyInUse("http://127.0.0.1:8765/files/script.xml"));
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:3128");
+                Assert.True(Tools.IsProxyInUse("http://updates.test/files/script.xml"));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = systemProxy;
+            }
         }
 
         [Fact]

@@ -61,32 +61,44 @@ namespace LiveUpdate.Tests
                     // A leading separator keeps the download inside the temp folder that the
                     // placeholder strings build.
                     LiveUpdateObject flagged = Support.Entry("/a.dll", folder + "client", "size", folder + "server/a.dll");
-                    flagged.StatusCode = 100;
                     LiveUpdateObject current = Support.Entry("/b.dll", folder + "client", "size", folder + "server/b.dll");
-                    Support.WriteScript(folder + "log/log.xml", server.Prefix.TrimEnd('/'), StringTable.be(7170), flagged, current);
-                    var script = new LiveUpdateScript(folder + "log/log.xml", string.Empty, Tools.ResultCode.None);
-                    script.DialogsEulaList.Add(new LicenseAgreement("en-gb") { Url = server.Prefix + "licence.txt" });
-                    script.UpdateScriptData(folder + "log/log.xml");
-                    ModeTests.Parse($"be596:{folder}client/Client.exe", $"be652:{folder}log/log.xml", $"be672:{folder}log/log.xml", "be686:en-gb");
+                    WizardControl wizard = null;
+                    UpdateWizardForm DownloadInWizard()
+                    {
+                        Support.WriteScript(folder + "log/log.xml", server.Prefix.TrimEnd('/'), StringTable.be(7170), flagged, current);
+                        var script = new LiveUpdateScript(folder + "log/log.xml", string.Empty, Tools.ResultCode.None);
+                        script.DialogsEulaList.Add(new LicenseAgreement("en-gb") { Url = server.Prefix + "licence.txt" });
+                        script.UpdateScriptData(folder + "log/log.xml");
+                        ModeTests.Parse($"be596:{folder}client/Client.exe", $"be652:{folder}log/log.xml", $"be672:{folder}log/log.xml", "be686:en-gb");
 
-                    SplashScreenManager.ShowForm(typeof(StartupSplash));
-                    var form = new UpdateWizardForm();
-                    form.Show();
-                    Pump();
-                    var wizard = Support.Field<WizardControl>(form, "wizardControl1");
-                    Assert.Same(Support.Field<WelcomeWizardPage>(form, "wizardControlPageWelcome"), wizard.SelectedPage);
-                    Assert.Empty(Application.OpenForms.OfType<StartupSplash>());
+                        SplashScreenManager.ShowForm(typeof(StartupSplash));
+                        var shown = new UpdateWizardForm();
+                        shown.Show();
+                        Pump();
+                        wizard = Support.Field<WizardControl>(shown, "wizardControl1");
+                        Assert.Same(Support.Field<WelcomeWizardPage>(shown, "wizardControlPageWelcome"), wizard.SelectedPage);
+                        Assert.Empty(Application.OpenForms.OfType<StartupSplash>());
 
-                    wizard.NextButton.PerformClick();
-                    Assert.Same(Support.Field<WizardPage>(form, "pageLicense"), wizard.SelectedPage);
-                    Assert.False(wizard.NextButton.Enabled);
-                    Support.Field<CheckEdit>(form, "checkBoxEulaAccepted").Checked = true;
-                    Assert.True(wizard.NextButton.Enabled);
-                    wizard.NextButton.PerformClick();
-                    Assert.Same(Support.Field<WizardPage>(form, "pageReadyForUpdate"), wizard.SelectedPage);
-                    wizard.NextButton.PerformClick();
+                        wizard.NextButton.PerformClick();
+                        Assert.Same(Support.Field<WizardPage>(shown, "pageLicense"), wizard.SelectedPage);
+                        Assert.False(wizard.NextButton.Enabled);
+                        Support.Field<CheckEdit>(shown, "checkBoxEulaAccepted").Checked = true;
+                        Assert.True(wizard.NextButton.Enabled);
+                        wizard.NextButton.PerformClick();
+                        Assert.Same(Support.Field<WizardPage>(shown, "pageReadyForUpdate"), wizard.SelectedPage);
+                        wizard.NextButton.PerformClick();
+                        Assert.Same(Support.Field<CompletionWizardPage>(shown, "pageCompletion"), wizard.SelectedPage);
+                        return shown;
+                    }
 
-                    Assert.Same(Support.Field<CompletionWizardPage>(form, "pageCompletion"), wizard.SelectedPage);
+                    // Nothing flagged: no download and no temp folder, yet the completion page opens.
+                    UpdateWizardForm form = DownloadInWizard();
+                    Assert.Equal(string.Format(new Translation.Translation(DraraTix.Base.Language.English).Texte.GetText(26453), 0),
+                                 Support.Field<LabelControl>(form, "labelDownloadInformation").Text);
+                    form.Dispose();
+
+                    flagged.StatusCode = 100;
+                    form = DownloadInWizard();
                     string tempFolder = Support.Field<string>(form, "tempFolder");
                     Assert.Equal("new library", File.ReadAllText(tempFolder + "/a.dll"));
                     Assert.False(File.Exists(tempFolder + "/b.dll"));
@@ -147,6 +159,10 @@ namespace LiveUpdate.Tests
                 File.WriteAllText(folder + "Client_Updates_.log", "second update");
                 Support.Field<SimpleButton>(form, "buttonRefresh").PerformClick();
                 Assert.Equal("second update", Support.Field<MemoEdit>(form, "memoUpdateLog").Text);
+                // A log that cannot be read shows why instead of a blank tab.
+                using (new FileStream(folder + "Client_Updates_.log", FileMode.Open, FileAccess.Write, FileShare.None))
+                    Support.Field<SimpleButton>(form, "buttonRefresh").PerformClick();
+                Assert.Contains("Client_Updates_.log", Support.Field<MemoEdit>(form, "memoUpdateLog").Text);
                 Support.Field<SimpleButton>(form, "buttonClose").PerformClick();
                 Assert.True(form.IsDisposed);
             }

@@ -88,6 +88,11 @@ namespace LiveUpdate.Tests
             Parse("be564:be6408:", $"be596:{folder}Client.exe", "be652:http://127.0.0.1:9/script.xml", $"be672:{folder}log.xml");
             Assert.Equal(5, Check());
             Assert.Contains("ERROR #I200", File.ReadAllText(Tools.LuDebugFilename));
+            // A debug log past 1 MB moves to the backup and starts afresh.
+            File.WriteAllText(Tools.LuDebugFilename, new string('x', 1048577));
+            Assert.Equal(5, Check());
+            Assert.True(new FileInfo(Tools.LuDebugFilename).Length < 1048576);
+            Assert.Equal(1048577, new FileInfo(Tools.LuDebugFilename.Replace(".log", ".bak")).Length);
 
             using (var server = new FolderServer(folder))
             {

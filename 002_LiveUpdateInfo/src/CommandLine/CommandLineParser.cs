@@ -70,8 +70,8 @@ namespace CommandLine
                 else if (sArg.StartsWith(LiteralLookup.StringTable.be(596), true, oInv))
                 {
                     // The value is split into folder and file name; the folder gets a suffix
-                    // appended, while the name is kept as given.
-                    ParamClientFolder = Path.GetDirectoryName(sValue) + LiteralLookup.StringTable.be(616);
+                    // appended, while the name is kept as given. An empty value leaves both empty.
+                    ParamClientFolder = string.IsNullOrWhiteSpace(sValue) ? string.Empty : Path.GetDirectoryName(sValue) + LiteralLookup.StringTable.be(616);
                     ParamClientName = Path.GetFileName(sValue);
                 }
                 else if (sArg.StartsWith(LiteralLookup.StringTable.be(622), true, oInv))

@@ -168,8 +168,8 @@ namespace LiveUpdateInfo
             Cursor = previousCursor;
         }
         /// <summary>
-        /// Returns an empty string for a missing or unreadable file, so the tab shows blank. The
-        /// reason goes only into fileStatus, and the next read overwrites it.
+        /// Returns an empty string for a missing file and the reason for an unreadable one. A log
+        /// that its writer holds open is read all the same.
         /// </summary>
         private string ReadFileContent(string path)
         {
@@ -178,12 +178,14 @@ namespace LiveUpdateInfo
             {
                 try
                 {
-                    content = File.ReadAllText(path);
+                    using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                        content = reader.ReadToEnd();
                     fileStatus = LiteralLookup.StringTable.be(9150);
                 }
                 catch (Exception ex)
                 {
                     fileStatus = ex.Message;
+                    content = ex.Message;
                 }
             }
             else

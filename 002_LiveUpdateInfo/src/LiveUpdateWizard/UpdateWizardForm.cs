@@ -442,9 +442,9 @@ namespace LiveUpdateWizard
         /// </summary>
         private void pageCompletion_PageInit(object sender, System.EventArgs e)
         {
-            // The files are counted recursively in the working folder. GetFiles throws if the
-            // folder does not exist.
-            int files = Directory.GetFiles(tempFolder, StringTable.be(1556), SearchOption.AllDirectories).Length;
+            // The files are counted recursively in the working folder. Without downloads the
+            // folder does not exist and the count is 0.
+            int files = Directory.Exists(tempFolder) ? Directory.GetFiles(tempFolder, StringTable.be(1556), SearchOption.AllDirectories).Length : 0;
 
             // The placeholder replacement works only on the first call. After that the placeholder
             // is gone from the text.
@@ -493,8 +493,9 @@ namespace LiveUpdateWizard
                             String feldFehlermeldung = trans.Texte.GetText(26300);
 
                             XtraMessageBox.Show(feldNachricht, feldFehlermeldung, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            // Cancelling the event keeps the wizard on the completion page, so the
-                            // user can retry.
+                            // Cancelling the event keeps the wizard on the completion page, and
+                            // Finish is enabled again, so the user can retry.
+                            pageCompletion.AllowFinish = true;
                             e.Cancel = true;
                             return;
                         }
@@ -511,6 +512,7 @@ namespace LiveUpdateWizard
                         string feldFehlermeldung = trans.Texte.GetText(26300);
 
                         XtraMessageBox.Show(feldNachricht, feldFehlermeldung, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        pageCompletion.AllowFinish = true;
                         e.Cancel = true;
                         return;
                     }
@@ -520,6 +522,8 @@ namespace LiveUpdateWizard
                 LogPreparation(localServiceScript, luScript.LiveUpdateLogScript);
                 serviceAction = DraraTix.Base.Tools.ServiceAction.Copy;
                 WriteServiceScript(luScript, DraraTix.Base.Tools.ServiceAction.Copy, DraraTix.Base.Tools.ResultCode.None);
+                // The warning that the service is not running has closed the wizard.
+                if (closeAppAllowed) { return; }
                 updateActionPerformed = false;
                 serviceStop = false;
                 // Setting restoreServicePerformed to true blocks the auto-close check until the
@@ -906,8 +910,10 @@ namespace LiveUpdateWizard
             {
                 // Any exception, for example for a service that is not installed, is reported as
                 // not running.
-                ServiceController serviceController = new ServiceController(serviceName);
-                return serviceController.Status == ServiceControllerStatus.Running;
+                using (ServiceController serviceController = new ServiceController(serviceName))
+                {
+                    return serviceController.Status == ServiceControllerStatus.Running;
+                }
             }
             catch (Exception)
             {
@@ -1209,6 +1215,9 @@ namespace LiveUpdateWizard
                 string feldFrage = trans.Texte.GetText(26290);
                 if (XtraMessageBox.Show(feldNachricht, feldFrage, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 {
+                    // The wizard stays open, so a download or the polling goes on.
+                    cancelWizardPressed = false;
+                    serviceStop = false;
                     e.Cancel = true;
                     return;
                 }
@@ -1339,8 +1348,9 @@ namespace LiveUpdateWizard
             // Prüfen, ob der Dienst läuft
             if (!IsServiceRunning(StringTable.be(1626)))
             {
-                // The warning closes the form, but the service script below is written regardless.
+                // The warning closes the form, and no service script is written.
                 showWarningServiceNotRunning();
+                return;
             }
 
             // Datei schreiben
