@@ -7,7 +7,7 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $packages >/dev/null
 fi
-for project in 002_LiveUpdateInfo/LiveUpdateInfo.csproj stubs/LiveUpdateService/LiveUpdateService.csproj tests/LiveUpdate.Tests/LiveUpdate.Tests.csproj; do
+for project in LiveUpdateInfo/LiveUpdateInfo.csproj stubs/LiveUpdateService/LiveUpdateService.csproj tests/LiveUpdate.Tests/LiveUpdate.Tests.csproj; do
   dotnet build -nologo -v q "$project"
 done
 runner="$(find ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48 -name xunit.console.exe | head -1)"
