@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraSplashScreen;
@@ -42,7 +41,6 @@ namespace SplashUi
 
         #region Public Constructors
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StartupSplash()
         {
             InitializeComponent();
@@ -52,7 +50,6 @@ namespace SplashUi
 
         #region Public Overridden Functions
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void ProcessCommand(Enum cmd, Object arg)
         {
             // The cast assumes every command sent to this splash is a SplashCommand.
@@ -108,7 +105,6 @@ namespace SplashUi
 
         #region Private Functions
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void StartupSplash_Load(object sender, EventArgs e)
         {
             // The year comes from the local clock at the moment the form loads.
@@ -119,7 +115,6 @@ namespace SplashUi
 
         #region [Region] IDisposable Members
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose(Boolean disposing)
         {
             if (disposing && components != null)
@@ -133,7 +128,6 @@ namespace SplashUi
 
         #region [Region] Windows Form Designer generated code
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
             this.pgbApplication = new MarqueeProgressBarControl();

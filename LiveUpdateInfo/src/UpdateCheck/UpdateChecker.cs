@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using LiteralLookup;
 using DraraTix.Base;
 
@@ -26,7 +25,6 @@ namespace UpdateCheck
 
         #region Public Constructors
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public UpdateChecker(Tools.ResultCode result)
         {
             Tools.WriteLogRecordToFile(Tools.LuDebugFilename, StringTable.be(6446));
@@ -131,25 +129,21 @@ namespace UpdateCheck
 
         #region Public Properties
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsConnectionOk()
         {
             return _isConnectionOk;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetConnectionOk(bool value)
         {
             _isConnectionOk = value;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Boolean IsScriptValid()
         {
             return _isProductSupported;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Boolean IsUpdateRequired()
         {
             return _isValid;
@@ -163,7 +157,6 @@ namespace UpdateCheck
         /// This runs during construction only; SetConnectionOk lets the result be overridden after
         /// that.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckConnection()
         {
             SetConnectionOk(Tools.IsLiveUpdateConnectionOk(_newWorkScriptSource));
@@ -174,7 +167,6 @@ namespace UpdateCheck
         /// is current, and 2 means the entry is invalid. The updated script is then written to the
         /// log script path.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CompareFiles()
         {
             if (_liveUpdateScript == null)
@@ -243,14 +235,12 @@ namespace UpdateCheck
         #endregion Public Methods
         
         #region IDisposable Members
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
             Dispose(true);
             GC.SuppressFinalize(this);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose(Boolean disposing)
         {
             // Repeated calls are harmless. The flag is set whether or not disposing is true.
