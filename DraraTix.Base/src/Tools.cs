@@ -382,11 +382,11 @@ namespace DraraTix.Base
         }
 
         // Method: CreateDirectoryIfMissing
-        public static ResultCode CreateDirectoryIfMissing(string paramDirectory)
+        public static ResultCode CreateDirectoryIfMissing(string path)
         {
-            if (paramDirectory.Length > 247)
+            if (path.Length > 247)
                 return ResultCode.PathTooLong;
-            var directory = Path.GetDirectoryName(paramDirectory);
+            var directory = Path.GetDirectoryName(path);
             // Wrong directory?
             if (string.IsNullOrWhiteSpace(directory) | !Path.IsPathRooted(directory))
                 return ResultCode.WrongDirectoryName;
@@ -780,18 +780,18 @@ namespace DraraTix.Base
         // Method: GetCommandLineParameters
         public static string GetCommandLineParameters()
         {
-            char chEd = '"';
-            string paramLine = $@"Command line parameters: /mode:{chEd}{ParamRunMode}{chEd}";
+            char quote = '"';
+            string paramLine = $@"Command line parameters: /mode:{quote}{ParamRunMode}{quote}";
             if (!string.IsNullOrWhiteSpace(ParamClientFolder + ParamClientName))
-                paramLine += $@" /client:{chEd}{ParamClientFolder}{ParamClientName}{chEd}";
-            paramLine += $@" /script:{chEd}{ParamWorkScript}{chEd}";
+                paramLine += $@" /client:{quote}{ParamClientFolder}{ParamClientName}{quote}";
+            paramLine += $@" /script:{quote}{ParamWorkScript}{quote}";
             if (!string.IsNullOrWhiteSpace(ParamLogScript))
-                paramLine += $@" /log:{chEd}{ParamLogScript}{chEd}";
+                paramLine += $@" /log:{quote}{ParamLogScript}{quote}";
             if (ParamRunMode.Equals("dialog"))
-                paramLine += $@" /language:{chEd}{ParamLanguage}{chEd}";
+                paramLine += $@" /language:{quote}{ParamLanguage}{quote}";
             if (ParamRunMode.Equals("getresult"))
                 return paramLine;
-            paramLine += $@" /proxy:{chEd}{ParamProxy}{chEd}";
+            paramLine += $@" /proxy:{quote}{ParamProxy}{quote}";
             return paramLine;
         }
     }

@@ -43,12 +43,12 @@ namespace Launcher
 
             // The parser is disposed here when the block ends, and also by the inner using; both
             // happen on the same object.
-            using (var obj = new CommandLineParser(cmdArgs))
+            using (var parser = new CommandLineParser(cmdArgs))
             {
-                String runMode = obj.GetRunMode();
+                String runMode = parser.GetRunMode();
                 if (runMode == StringTable.be(6408))
                 {
-                    using(obj)
+                    using(parser)
                     {
                         // Check the client files against the update script
                         var updateChecker = new UpdateChecker(default(Tools.ResultCode));
@@ -78,11 +78,11 @@ namespace Launcher
                 else if (runMode == StringTable.be(6424))
                 {
                     // Run installation
-                    using (var frmInstallation = new LiveUpdateRunner())
+                    using (var liveUpdateRunner = new LiveUpdateRunner())
                     {
                         // The installer's result enum is passed straight through as the process
                         // exit code, so the caller sees its numeric values.
-                        Environment.ExitCode = (Int32) frmInstallation.GetExitCode();
+                        Environment.ExitCode = (Int32) liveUpdateRunner.GetExitCode();
                     }
                 }
                 else

@@ -16,7 +16,7 @@ namespace LiveUpdate
         private ExitCodes m_exitCode;
         private string m_paramWorkScript;
 
-        private LiveUpdateScript RunLiveUpdateScript
+        private LiveUpdateScript WorkScript
         {
             get { return m_liveupdateScript; }
             set { m_liveupdateScript = value; }
@@ -52,19 +52,19 @@ namespace LiveUpdate
                 // LiveUpdateScript, so that type never sees a nonexistent path.
                 if (File.Exists(ParamWorkScript))
                 {
-                    RunLiveUpdateScript = new LiveUpdateScript(ParamWorkScript, Tools.ParamLogScript, ResultCode.Known);
+                    WorkScript = new LiveUpdateScript(ParamWorkScript, Tools.ParamLogScript, ResultCode.Known);
                     // IsValid is read only after ValidateScript has run on the same instance, so
                     // this call must stay before the check below.
-                    RunLiveUpdateScript.ValidateScript();
-                    if (RunLiveUpdateScript.IsValid)
+                    WorkScript.ValidateScript();
+                    if (WorkScript.IsValid)
                     {
                         // The status check comes first, so a hotfix wins even when FilesToUpdate
                         // is above zero.
-                        if (RunLiveUpdateScript.LiveUpdateStatus == LiteralLookup.StringTable.be(108))
+                        if (WorkScript.LiveUpdateStatus == LiteralLookup.StringTable.be(108))
                         {
                             SetExitCode(ExitCodes.Hotfix);
                         }
-                        else if (RunLiveUpdateScript.FilesToUpdate > 0)
+                        else if (WorkScript.FilesToUpdate > 0)
                         {
                             Tools.WriteLogRecordToFile(Tools.LuDebugFilename, LiteralLookup.StringTable.be(130));
                             SetExitCode(ExitCodes.UpdatesAvailable);
@@ -111,7 +111,7 @@ namespace LiveUpdate
             {
                 if (disposing)
                 {
-                    RunLiveUpdateScript = null;
+                    WorkScript = null;
                     ParamWorkScript = null;
                 }
             }

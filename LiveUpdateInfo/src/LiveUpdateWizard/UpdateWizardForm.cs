@@ -635,7 +635,7 @@ namespace LiveUpdateWizard
         private void ProcessUpdateFiles()
         {
             // Array mit den zu aktualisierenden Dateien aus dem übergebenen Skript 
-            List<DraraTix.Base.ServiceObject> backupFiles = GetUpdatedFilesList();
+            List<DraraTix.Base.ServiceObject> filesToDownload = GetUpdatedFilesList();
 
             // service script with parameters
             DraraTix.Base.ServiceScript zswsScript = new DraraTix.Base.ServiceScript()
@@ -646,27 +646,27 @@ namespace LiveUpdateWizard
                 LogScript = serviceLogScript,
                 CreationTime = DateTime.Now,
                 CompletionTime = DateTime.Now,
-                FilesCount = backupFiles.Count,
+                FilesCount = filesToDownload.Count,
                 FilesSucceeded = 0,
                 FilesFailed = 0,
                 WorkStatus = StringTable.be(1788)
             };
 
             // Wenn Dateien heruntergeladen werden sollen (mindestens 1 Datei)
-            if (backupFiles.Count > 0)
+            if (filesToDownload.Count > 0)
             {
                 // Downloading - Label-Text definieren
-                labelOperation.Text = trans.Texte.GetText(26457) + StringTable.be(1800) + trans.Texte.GetText(26456) + StringTable.be(1808) + backupFiles.Count;
+                labelOperation.Text = trans.Texte.GetText(26457) + StringTable.be(1800) + trans.Texte.GetText(26456) + StringTable.be(1808) + filesToDownload.Count;
                 labelOperation.Refresh();
 
                 // Downloading- und Download-Fortschritts-Leiste - Initialisierung
                 progressBarDownloadProcess.Position = 0;
-                progressBarDownloadProcess.Properties.Maximum = backupFiles.Count;
+                progressBarDownloadProcess.Properties.Maximum = filesToDownload.Count;
                 progressBarDownloadProcess.Refresh();
 
                 // Dateien herunterladen
                 int counter = 1;
-                foreach (DraraTix.Base.ServiceObject fileEntry in backupFiles)
+                foreach (DraraTix.Base.ServiceObject fileEntry in filesToDownload)
                 {
                     // Zwangsbeendigung über die Buttons Cancel oder X (oben rechts, Schließen)
                     if (cancelWizardPressed) { break; }
@@ -717,7 +717,7 @@ namespace LiveUpdateWizard
                     zswsScript.FileList.Add(fileEntry);
 
                     // Label-Text definieren
-                    labelOperation.Text = trans.Texte.GetText(26457) + StringTable.be(1916) + trans.Texte.GetText(26456) + StringTable.be(1924) + counter + StringTable.be(1930) + backupFiles.Count + StringTable.be(1936) + fileEntry.TargetFile;
+                    labelOperation.Text = trans.Texte.GetText(26457) + StringTable.be(1916) + trans.Texte.GetText(26456) + StringTable.be(1924) + counter + StringTable.be(1930) + filesToDownload.Count + StringTable.be(1936) + fileEntry.TargetFile;
                     labelOperation.Refresh();
 
                     // Forschritts-Leiste x% für Download

@@ -16,8 +16,8 @@ namespace UpdateCheck
         private LiveUpdateScript _liveUpdateScript = null;
         private String _newWorkScriptSource = null;
         private String _newWorkScriptLocation;
-        private Boolean _isProductSupported;
-        private Boolean _isValid;
+        private Boolean _isScriptValid;
+        private Boolean _isUpdateRequired;
         private Boolean _isConnectionOk;
         private Boolean _disposed;
 
@@ -76,12 +76,10 @@ namespace UpdateCheck
                         if (_liveUpdateScript.FileOperationMessage != string.Empty)
                             return;
 
-                        // _isValid compares the script's reported status against a fixed string,
-                        // and IsUpdateRequired returns it. It is separate from the script's own
-                        // IsValid flag.
-                        _isValid = (_liveUpdateScript.LiveUpdateStatus == StringTable.be(6542));
+                        // The script's reported status is compared against a fixed string.
+                        _isUpdateRequired = (_liveUpdateScript.LiveUpdateStatus == StringTable.be(6542));
 
-                        if (_isValid)
+                        if (_isUpdateRequired)
                         {
                             message = StringTable.be(6564);
                             Tools.WriteLogRecordToFile(Tools.LuDebugFilename, message);
@@ -89,14 +87,14 @@ namespace UpdateCheck
 
                         _liveUpdateScript.ValidateScript();
 
-                        // Check this products scripted version against the current version
-                        _isProductSupported = _liveUpdateScript.IsValid;
+                        // The downloaded script is usable only when it is valid
+                        _isScriptValid = _liveUpdateScript.IsValid;
                     }
                     else
                     {
                         message = StringTable.be(6640);
                         Tools.WriteLogRecordToFile(Tools.LuDebugFilename, message);
-                        _isProductSupported = false;
+                        _isScriptValid = false;
                         return;
                     }
                 }
@@ -113,13 +111,13 @@ namespace UpdateCheck
 
                     message = rcStr;
                     Tools.WriteLogRecordToFile(Tools.LuDebugFilename, message);
-                    _isProductSupported = false;
+                    _isScriptValid = false;
                     return;
                 }
             }
             else
             {
-                _isProductSupported = false;
+                _isScriptValid = false;
                 message = StringTable.be(6906);
                 Tools.WriteLogRecordToFile(Tools.LuDebugFilename, message);
             }
@@ -141,12 +139,12 @@ namespace UpdateCheck
 
         public Boolean IsScriptValid()
         {
-            return _isProductSupported;
+            return _isScriptValid;
         }
 
         public Boolean IsUpdateRequired()
         {
-            return _isValid;
+            return _isUpdateRequired;
         }
 
         #endregion // Public Properties
@@ -252,7 +250,7 @@ namespace UpdateCheck
                     _liveUpdateScript = null;
                     _newWorkScriptSource = null;
                     _newWorkScriptLocation = null;
-                    _isProductSupported = false;
+                    _isScriptValid = false;
                 }
             }
             _disposed = true;
