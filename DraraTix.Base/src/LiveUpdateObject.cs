@@ -317,10 +317,10 @@ namespace DraraTix.Base
             // A present element must hold a valid long; an empty or non-numeric value throws
             // FormatException and stops the read, leaving the remaining properties unchanged. The
             // same applies to the other parsed numbers, the date and the flag.
-            Size = ((node == null) ? (long) 0 : long.Parse(node.Value));
+            Size = ((node == null) ? 0 : long.Parse(node.Value));
 
             node = element.Element("ServerFileSize");
-            ServerFileSize = ((node == null) ? (long) 0 : long.Parse(node.Value));
+            ServerFileSize = ((node == null) ? 0 : long.Parse(node.Value));
 
             node = element.Element("Version");
             Version = node?.Value ?? string.Empty;

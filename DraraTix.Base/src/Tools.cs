@@ -279,7 +279,6 @@ namespace DraraTix.Base
         // Method: IsLiveUpdateConnectionOk
         public static bool IsLiveUpdateConnectionOk(string url)
         {
-            bool isOk = false;
             if (ParamProxy.Equals("on"))
             {
                 WebRequest.DefaultWebProxy.GetProxy(new Uri(url));
@@ -303,7 +302,7 @@ namespace DraraTix.Base
                     WriteLogRecordToFile(LuDebugFilename, message);
                 }
             }
-            return isOk;
+            return false;
         }
 
         // Method: DownloadFile
@@ -447,7 +446,7 @@ namespace DraraTix.Base
                     return GetLastWriteTime(fullName) < item.LastWriteTime;
 
                 case "size":
-                    return !(GetFileSize(fullName) == item.Size);
+                    return GetFileSize(fullName) != item.Size;
 
                 case "checksum":
                     return !string.Equals(CalculateChecksumFromFile(fullName), item.Checksum);
@@ -644,7 +643,6 @@ namespace DraraTix.Base
                 message += e.StackTrace.Replace(Environment.NewLine, " §§ ") + " >>";
                 WriteLogRecordToFile(LuDebugFilename, message);
             }
-            return;
         }
 
         // Method: ConvertCodeToPath

@@ -41,38 +41,33 @@ namespace Launcher
             if (cmdArgs.Length < 1)
                 return;
 
-            // The parser is disposed here when the block ends, and also by the inner using; both
-            // happen on the same object.
             using (var parser = new CommandLineParser(cmdArgs))
             {
                 String runMode = parser.GetRunMode();
                 if (runMode == StringTable.be(6408))
                 {
-                    using(parser)
+                    // Check the client files against the update script
+                    var updateChecker = new UpdateChecker(default(Tools.ResultCode));
+                    // The checker does all its work in the constructor: it connects, downloads
+                    // and loads the script before any result is read.
+                    if (updateChecker.IsScriptValid())
                     {
-                        // Check the client files against the update script
-                        var updateChecker = new UpdateChecker(default(Tools.ResultCode));
-                        // The checker does all its work in the constructor: it connects, downloads
-                        // and loads the script before any result is read.
-                        if (updateChecker.IsScriptValid())
+                        // Exit codes: 0 means the script is valid and nothing is flagged, 3
+                        // means the script reports an update, and 5 means the script could not
+                        // be used. Files are compared only in the 0 case.
+                        if (!updateChecker.IsUpdateRequired())
                         {
-                            // Exit codes: 0 means the script is valid and nothing is flagged, 3
-                            // means the script reports an update, and 5 means the script could not
-                            // be used. Files are compared only in the 0 case.
-                            if (!updateChecker.IsUpdateRequired())
-                            {
-                                updateChecker.CompareFiles();
-                                Environment.ExitCode = 0;
-                            }
-                            else
-                            {
-                                Environment.ExitCode = 3;
-                            }
+                            updateChecker.CompareFiles();
+                            Environment.ExitCode = 0;
                         }
                         else
                         {
-                            Environment.ExitCode = 5;
+                            Environment.ExitCode = 3;
                         }
+                    }
+                    else
+                    {
+                        Environment.ExitCode = 5;
                     }
                 }
                 else if (runMode == StringTable.be(6424))

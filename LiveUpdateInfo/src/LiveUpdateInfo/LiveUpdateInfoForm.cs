@@ -152,8 +152,7 @@ namespace LiveUpdateInfo
                 memoVersionInfo.Text += authenticationText + NewLine + NewLine;
             }
             // Checked on every refresh, whether or not a proxy is configured.
-            bool connectionOk;
-            connectionOk = Tools.IsLiveUpdateConnectionOk(liveUpdateUrl);
+            bool connectionOk = Tools.IsLiveUpdateConnectionOk(liveUpdateUrl);
             memoVersionInfo.Text += "SERVER  INFO: " +
                               (connectionOk ? "[ OK ]" : "[ ERROR ]") + NewLine;
             memoVersionInfo.Text += "CLIENT  INFO: " + Thread.CurrentThread.CurrentCulture.Name + NewLine;

@@ -984,7 +984,7 @@ namespace LiveUpdateWizard
             bool hasFilename = !String.IsNullOrWhiteSpace(luScript.HistoryFilename);
             // The page is shown if there is a URL or a file name. A URL takes precedence over the
             // file.
-            pageHistorie.Visible = !(!hasUrl && !hasFilename);
+            pageHistorie.Visible = hasUrl || hasFilename;
             if (hasUrl)
             {
                 richEditControlHistory.Visible = false;
@@ -1017,7 +1017,6 @@ namespace LiveUpdateWizard
                     // Problem mit Standardproxy beheben
                     if (DraraTix.Base.Tools.ParamProxy.Equals(StringTable.be(2100)))
                     {
-                        WebRequest.DefaultWebProxy.Credentials = CredentialCache.DefaultCredentials;
                         WebRequest.DefaultWebProxy.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
                     }
 

@@ -60,8 +60,7 @@ namespace SplashUi
                 case SplashCommand.ReleaseOfSoftware:
                     // The argument must be a string; any other type throws an InvalidCastException
                     // here.
-                    string releaseText = (string) arg;
-                    lblCopyright.Text = releaseText;
+                    lblCopyright.Text = (string) arg;
                     break;
                 case SplashCommand.Default:
                     pictureLogo.Image = Resources.SplashScreen_Default;

@@ -102,14 +102,12 @@ namespace UpdateCheck
                 {
                     // The log names the target directory when there is one, and falls back to a
                     // generic message when the path has no directory part.
-                    String rcStr = Path.GetDirectoryName(_newWorkScriptLocation);
-                    if (String.IsNullOrWhiteSpace(rcStr))
-                        rcStr = StringTable.be(6778);
+                    message = Path.GetDirectoryName(_newWorkScriptLocation);
+                    if (String.IsNullOrWhiteSpace(message))
+                        message = StringTable.be(6778);
                     else
-                        rcStr = String.Format(StringTable.be(6706), rcStr);
+                        message = String.Format(StringTable.be(6706), message);
 
-
-                    message = rcStr;
                     Tools.WriteLogRecordToFile(Tools.LuDebugFilename, message);
                     _isScriptValid = false;
                     return;
