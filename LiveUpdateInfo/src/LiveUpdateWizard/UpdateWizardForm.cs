@@ -687,7 +687,7 @@ namespace LiveUpdateWizard
                             {
 
                                 fileEntry.CurrentState = StringTable.be(1818);
-                                fileEntry.StatusCode = 1;
+                                fileEntry.StatusCode = (int)DraraTix.Base.Tools.ResultCode.Success;
                                 fileEntry.StatusMessage = StringTable.be(1830);
                                 fileEntry.AttemptsCount = 1;
                                 zswsScript.FilesSucceeded++;
@@ -695,14 +695,14 @@ namespace LiveUpdateWizard
                             else
                             {
                                 fileEntry.CurrentState = StringTable.be(1848);
-                                fileEntry.StatusCode = 9;
+                                fileEntry.StatusCode = (int)DraraTix.Base.Tools.ResultCode.WrongChecksum;
                                 fileEntry.StatusMessage = StringTable.be(1866);
                             }
                         }
                         else
                         {
                             fileEntry.CurrentState = StringTable.be(1882);
-                            fileEntry.StatusCode = 8;
+                            fileEntry.StatusCode = (int)DraraTix.Base.Tools.ResultCode.WebException;
                             fileEntry.StatusMessage = StringTable.be(1900);
                         }
                     }
@@ -710,7 +710,7 @@ namespace LiveUpdateWizard
                     {
                         // If an exception occurs, the state text stays at the value set when the
                         // list was built. Only the code and the message change.
-                        fileEntry.StatusCode = 8;
+                        fileEntry.StatusCode = (int)DraraTix.Base.Tools.ResultCode.WebException;
                         fileEntry.StatusMessage = e.Message;
                     }
 
@@ -875,7 +875,7 @@ namespace LiveUpdateWizard
                 {
                     // Only entries with status code 100 are taken over. All others are not
                     // downloaded.
-                    if (liveUpdateFileEntry.StatusCode == 100)
+                    if (liveUpdateFileEntry.StatusCode == (int)DraraTix.Base.Tools.ResultCode.NeedToBeUpdated)
                     {
                         DraraTix.Base.ServiceObject serviceFileEntry = new DraraTix.Base.ServiceObject()
                         {

@@ -185,7 +185,7 @@ namespace UpdateCheck
                             // Check the file against the client
                             if (Tools.IsUpdateNeeded(liveUpdateObject))
                             {
-                                liveUpdateObject.StatusCode = 100;
+                                liveUpdateObject.StatusCode = (int)Tools.ResultCode.NeedToBeUpdated;
                                 liveUpdateObject.StatusMessage = StringTable.be(7046);
                                 _liveUpdateScript.FilesToUpdate++;
                             }
