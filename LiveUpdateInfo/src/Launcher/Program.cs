@@ -72,10 +72,10 @@ namespace Launcher
                 }
                 else if (runMode == StringTable.be(6424))
                 {
-                    // Run installation
+                    // Read the result of a compared script
                     using (var liveUpdateRunner = new LiveUpdateRunner())
                     {
-                        // The installer's result enum is passed straight through as the process
+                        // The runner's result enum is passed straight through as the process
                         // exit code, so the caller sees its numeric values.
                         Environment.ExitCode = (Int32) liveUpdateRunner.GetExitCode();
                     }

@@ -48,7 +48,7 @@ namespace LiveUpdate
                 Tools.WriteLogRecordToFile(Tools.LuDebugFilename, LiteralLookup.StringTable.be(0));
                 Tools.WriteLogRecordToFile(Tools.LuDebugFilename, GetCommandLineParameters() + LiteralLookup.StringTable.be(16));
                 Tools.WriteLogRecordToFile(Tools.LuDebugFilename, LiteralLookup.StringTable.be(28) + ParamWorkScript + LiteralLookup.StringTable.be(96));
-                // A missing file is reported as NoScriptFile without constructing
+                // A missing file is reported as ScriptNotFound without constructing
                 // LiveUpdateScript, so that type never sees a nonexistent path.
                 if (File.Exists(ParamWorkScript))
                 {

@@ -592,7 +592,7 @@ namespace LiveUpdateWizard
                 cancelWizardPressed = false;
                 downloadSucceeded = false;
 
-                // serviceAction stays Download until Finish switches it to Update. The closing
+                // serviceAction stays Download until Finish switches it to Copy. The closing
                 // handler and the timer tell the two phases apart by this value.
                 this.serviceAction = DraraTix.Base.Tools.ServiceAction.Download;
 
