@@ -41,7 +41,6 @@ namespace DraraTix.Base
         private List<LiveUpdateObject> _fileList;
         private List<LicenseAgreement> _dialogsEulaList;
         private string _fileOperationMessage;
-        private readonly Tools.ResultCode _result;
 
         #endregion
 
@@ -346,7 +345,6 @@ namespace DraraTix.Base
 
         public LiveUpdateScript(string workScript, string logScript, Tools.ResultCode result)
         {
-            _result = result;
             FileOperationMessage = string.Empty;
             FileList = new List<LiveUpdateObject>();
             DialogsEulaList = new List<LicenseAgreement>();

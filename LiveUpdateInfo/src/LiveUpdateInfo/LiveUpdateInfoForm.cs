@@ -78,7 +78,7 @@ namespace LiveUpdateInfo
         {
             string value = string.Empty;
             string startMarker = "PARAM:REPLACE:" + parameterName + "=";
-            string endMarker = "PARAM:END:" + parameterName + "";
+            string endMarker = "PARAM:END:" + parameterName;
             if (File.Exists(scriptPath))
             {
                 string content = File.ReadAllText(scriptPath);

@@ -451,8 +451,7 @@ namespace LiveUpdateWizard
             checkBoxCloseApp.Text = checkBoxCloseApp.Text.Replace(StringTable.be(1562), clientDisplayName);
             pageCompletion.FinishText = pageCompletion.FinishText.Replace(StringTable.be(1576), clientDisplayName);
 
-            string nachrichtFilesDownloaded = (files == 1) ? trans.Texte.GetText(26454) : String.Format(trans.Texte.GetText(26453), files);
-            labelDownloadInformation.Text = nachrichtFilesDownloaded;
+            labelDownloadInformation.Text = (files == 1) ? trans.Texte.GetText(26454) : String.Format(trans.Texte.GetText(26453), files);
         }
 
         /// <summary>

@@ -63,7 +63,6 @@ namespace UpdateCheck
 
                     if (downloadResult == Tools.ResultCode.Success)
                     {
-                        // Any LiveUpdateScript built here keeps the caller's result value.
                         // CompareFiles runs only when this object is non-null.
                         _liveUpdateScript = new LiveUpdateScript(_newWorkScriptLocation, Tools.ParamLogScript, result)
                         {
